@@ -43,11 +43,11 @@ namespace SelroRo
             request.Proxy = proxy;
             try
             {
-                var response = (HttpWebResponse) request.GetResponse();
-                var responseStream = response.GetResponseStream();
+                using var response = (HttpWebResponse) request.GetResponse();
+                using var responseStream = response.GetResponseStream();
                 if (responseStream == null)
                     return "";
-                var reader = new StreamReader(responseStream);
+                using var reader = new StreamReader(responseStream);
                 var retString = reader.ReadToEnd();
                 Console.WriteLine(string.Format("{0}",retString));
                 return retString;
