@@ -43,13 +43,13 @@ namespace SelroRo
             request.Proxy = proxy;
             try
             {
-                using var response = (HttpWebResponse) request.GetResponse();
+                using var response = request.GetResponse();
                 using var responseStream = response.GetResponseStream();
                 if (responseStream == null)
                     return "";
                 using var reader = new StreamReader(responseStream);
                 var retString = reader.ReadToEnd();
-                Console.WriteLine(string.Format("{0}",retString));
+                Console.WriteLine(retString);
                 return retString;
             }
             catch (Exception exp)
